@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class ARTarget_Plug : MonoBehaviour
+{
+
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

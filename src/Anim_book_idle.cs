@@ -1,0 +1,10 @@
+using UnityEngine;
+using DG.Tweening;
+
+public class Anim_book_idle : StateMachineBehaviour
+{
+    public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+    {
+        InstanceBehaviour<BookLogic>.Instance.ShowHuoDong(true);
+    }
+}

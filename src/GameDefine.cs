@@ -1,0 +1,5 @@
+public class GameDefine
+{
+    public const string cCommonResourceBundle = "commonconf.txt";
+    public const string cPlugResourceBundle = "plugconf.txt";
+}

@@ -1,0 +1,80 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class GetPrizeLogic : InstanceBehaviour<GetPrizeLogic>
+{
+    private GameObject goPrize = null;
+
+    public Dictionary<int, Data_Award> mAward;
+    private int prizeId = 0;
+    public string awardTxtName = "award";
+    
+    public void InitConfig()
+    {
+        // The award table is loaded once, and later calls reuse it.
+        if (mAward == null)
+        {
+            mAward = ReadTable.Read<Dictionary<int, Data_Award>>(SingletonBehaviour<ResourceManager>.Instance.GetResource<TextAsset>(ResourceSource.lobby, "config/", awardTxtName).text);
+        }
+    }
+
+    /// <summary>
+    /// 通过奖品ID和奖品值来领取奖品
+    /// </summary>
+    /// <param name="prizeId"></param>
+    /// <param name="prizeValue"></param>
+    public void OpenAward(ResourceSource sourceTpye, int prizeId, string prizeValue, System.Action prizeComplete)
+    {
+        // The indexer throws KeyNotFoundException for an unknown id, before the checks below run.
+        Data_Award dataAward = mAward[prizeId];
+
+
+        Debug.Log("prizeId = " + prizeId + "dataAward.award_res" + dataAward.award_res + "prizeValue" + prizeValue);
+
+        // Id 0 opens nothing, and neither does an award_type other than "1" or "2". In those cases
+        // prizeComplete is never called.
+        if (dataAward != null && prizeId != 0)
+        {
+            if(dataAward.award_type == "2")
+            {
+                
+                // award_desc is a format string: "{0} MB" with prizeValue "500" shows "500 MB".
+                OpenPrizePanel(sourceTpye, dataAward.award_res, string.Format(dataAward.award_desc, prizeValue), prizeComplete);
+            }
+            else if (dataAward.award_type == "1")
+            {
+               
+                OpenPrizePanel(sourceTpye, dataAward.award_res, string.Empty, prizeComplete);
+            }
+           
+            
+        }
+
+    }
+
+    public void OpenPrizePanel(ResourceSource sourceType,string awardRes, string value, System.Action complete)
+    {
+        
+        // The panel prefab is fetched and added to the UI once, then kept until DeletePrizeUI
+        // clears it.
+        if (goPrize == null)
+        {
+            goPrize = SingletonBehaviour<ResourceManager>.Instance.GetResource<GameObject>(ResourceSource.lobby, "prefab/award/", "prizepanel");
+            SingletonBehaviour<UIManager>.Instance.AddUI(goPrize, Anchor.Center_Center);
+        }
+        
+        PrizePanel.Instance.Open(sourceType, awardRes, value, complete);
+    }
+
+    public void DeletePrizeUI()
+    {
+        if(goPrize != null)
+        {
+            SingletonBehaviour<UIManager>.Instance.DeleteUI(goPrize);
+            // Cleared so that the next OpenPrizePanel fetches and adds the panel again.
+            goPrize = null;
+        }
+    }
+
+}
