@@ -12,6 +12,7 @@ using UnityEngine;
 // the state enum: found / lost
 public enum ARTargetState
 {
+	None,
 	Found,
 	Lost,
 }

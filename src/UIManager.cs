@@ -19,7 +19,7 @@ public class UIManager : SingletonBehaviour<UIManager>
     }
 
     //添加UI
-    public void AddUI(GameObject ui, Anchor anchor, int layer)
+    public void AddUI(GameObject ui, Anchor anchor = Anchor.Center_Center, int sort = -1)
     {
         ui.transform.SetParent(mMainUI.transform);
         RectTransform _rect = ui.GetComponent<RectTransform>();
@@ -66,14 +66,14 @@ public class UIManager : SingletonBehaviour<UIManager>
         // anchor falls back to (0,0), bottom-left.
         _rect.anchorMin = _new_anchor;
         _rect.anchorMax = _new_anchor;
-        // A negative layer counts from the end. With 5 children, -1 gives index 4, drawn on top.
-        if (layer >= 0)
+        // A negative sort counts from the end. With 5 children, -1 gives index 4, drawn on top.
+        if (sort >= 0)
         {
-            _rect.SetSiblingIndex(layer);
+            _rect.SetSiblingIndex(sort);
         }
         else
         {
-            _rect.SetSiblingIndex(mMainUI.transform.childCount + layer);
+            _rect.SetSiblingIndex(mMainUI.transform.childCount + sort);
         }
 
         // Position and scale are reset after reparenting so the panel sits exactly on its anchor.

@@ -42,7 +42,7 @@ namespace NodeCanvas.Tasks.Actions
 		private void Request_Server()
 		{
 			SingletonBehaviour<MessageManager>.Instance.HttpSend("/PELVORIXManage/activityConfiguration/activityToConfigure?orgId;customerId;customerLongitude;customerLatitude;accountType;vip;token;sign;timen;opCode",Server_Respond_OK,Server_Respond_Fail, EncryType.SimpleRSA,
-				GlobalData.gNativeInfo.orgID,GlobalData.gNativeInfo.phoneNum,GlobalData.gNativeInfo.customerLongitude,GlobalData.gNativeInfo.customerLatitude,GlobalData.gNativeInfo.isScSelmelin,
+				GlobalData.gNativeInfo.orgID,GlobalData.gNativeInfo.phoneNum,GlobalData.gNativeInfo.customerLongitude,GlobalData.gNativeInfo.customerLatitude,GlobalData.gNativeInfo.isScCmcc,
 				GlobalData.gNativeInfo.vip,GlobalData.gNativeInfo.token,GlobalData.gNativeInfo.sign,GlobalData.gNativeInfo.timeStamp, (int)EOperateOpcode.ReqActConf);
 		}
 		private void Server_Respond_OK(HttpRespondData data)

@@ -1,0 +1,33 @@
+using UnityEngine;
+
+/// <summary>
+/// Base of the scene logic: the latest instance (Instance, or instance), DoInit on Awake, DoUpdate every frame.
+/// </summary>
+public class InstanceBehaviour<T> : MonoBehaviour where T : MonoBehaviour
+{
+    public static T instance;
+
+    public static T Instance
+    {
+        get { return instance; }
+    }
+
+    protected virtual void Awake()
+    {
+        instance = this as T;
+        DoInit();
+    }
+
+    protected virtual void DoInit()
+    {
+    }
+
+    protected virtual void Update()
+    {
+        DoUpdate(Time.deltaTime);
+    }
+
+    protected virtual void DoUpdate(float delta)
+    {
+    }
+}
