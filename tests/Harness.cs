@@ -24,7 +24,7 @@ public static class Harness
         EngineHost.Reset();
         EngineHost.EchoLog = false;
         if (startServer) StandInServer.Start(port, Src); else StandInServer.Stop();
-        string run = Path.Combine(Path.GetTempPath(), "arplug-tests");
+        string run = Path.Combine(Path.GetTempPath(), "arplug-tests-" + Environment.ProcessId);
         if (!keepCache && Directory.Exists(run)) Directory.Delete(run, true);
         Application.platform = RuntimePlatform.WindowsEditor;
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
