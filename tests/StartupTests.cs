@@ -22,3 +22,47 @@ public class StartupTests
         Assert.True(Harness.Logged("[FSM] LoadResource_Bundles_Lobby"));
     }
 }
+
+public class StartupBranchTests
+{
+    static NoticePanel Notice { get { return SingletonUI<NoticePanel>.Instance; } }
+
+    [Fact]
+    public void ServerListFlag0ShowsTheNetworkNotice_OkRetriesAndGoesOn()
+    {
+        Harness.Reset();
+        StandInServer.Data.packageVersions.Clear();
+        Harness.Boot();
+        Assert.True(Harness.Until(() => Harness.Shows("网络异常,请检查网络,重试!")));
+        Assert.Equal("Request_Server_List", Harness.State);
+
+        StandInServer.Data.packageVersions.Add(10001);
+        Notice.OK();
+        Assert.True(Harness.Until(() => EngineHost.ActiveScene == "book_mould1_start"));
+    }
+
+    [Fact]
+    public void ServerVersionOtherThanThePlugVersionShowsTheVersionNotice_OkExits()
+    {
+        Harness.Reset();
+        StandInServer.Data.serverVersion = 100002;
+        Harness.Boot();
+        Assert.True(Harness.Until(() => Harness.Shows("客户端服务器版本不一致!")));
+        Notice.OK();
+        Assert.True(Harness.Shows("您确定退出?"));
+        Notice.OK();
+        Assert.True(Harness.Until(() => EngineHost.QuitRequested));
+        Assert.Single(StandInServer.ReceivedOperations);
+    }
+
+    [Fact]
+    public void ABundleThatCannotBeSavedShowsTheDiskFullNotice()
+    {
+        Harness.Reset();
+        Directory.CreateDirectory(Application.temporaryCachePath);
+        File.WriteAllText(Path.Combine(Application.temporaryCachePath, "100003"), "not a folder");
+        Harness.Boot();
+        Assert.True(Harness.Until(() => Harness.Shows("磁盘空间已满,请先清理磁盘!")));
+        Assert.Equal("UpdatePlugResource", Harness.State);
+    }
+}
