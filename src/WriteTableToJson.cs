@@ -76,7 +76,7 @@ public class WriteTableToJson
         for (int i = 0; i < array.Length; i++)
         {
             object tem = array.GetValue(i);
-            if(tem.GetType().IsClass)
+            if(tem.GetType().IsClass && !(tem is string))
             {
                 str += ParseClass(tem);
             }
