@@ -66,7 +66,7 @@ public static class StandInServer
     static async Task Handle(HttpContext ctx)
     {
         HttpRequest req = ctx.Request;
-        Console.WriteLine("[server] " + req.Method + " " + req.Path.Value);
+        Console.WriteLine("[server] " + req.Method + " " + req.Host + req.Path.Value);
         string[] segs = req.Path.Value.Split('/', StringSplitOptions.RemoveEmptyEntries);
         string body = HttpMethods.IsPost(req.Method) ? await new StreamReader(req.Body, Encoding.UTF8).ReadToEndAsync() : "";
         if (segs.Length > 0 && Prefixes.Contains(segs[0]))
