@@ -47,7 +47,8 @@ public static class Scenes
 
     static void BuildPriroRex()
     {
-        Camera("ar camera");
+        // The AR camera looks down +z at the point where the treasure box lands (0, -0.6, 0).
+        Camera("ar camera").transform.position = new Vector3(0, 0, -10);
         var logic = new GameObject("prirorex");
         logic.AddComponent<GetPrizeLogic>();
         logic.AddComponent<PriroRexArLogic>();
