@@ -25,6 +25,7 @@ public class PriroRexArLogic : InstanceBehaviour<PriroRexArLogic>
     private GameObject ui_locationpanel;
 
     private int prizeId;
+    private string prizeValue;
 
     public string locatError = "GPS定位失败，请打开定位";
     private float tempTime = 3f;
@@ -375,7 +376,7 @@ public class PriroRexArLogic : InstanceBehaviour<PriroRexArLogic>
         {
             Destroy(goTreasureBox);
         }
-        InstanceBehaviour<GetPrizeLogic>.Instance.OpenAward(ResourceSource.lobby, prizeId, string.Empty, Exit);
+        InstanceBehaviour<GetPrizeLogic>.Instance.OpenAward(ResourceSource.lobby, prizeId, prizeValue, Exit);
     }
 
     private void Complete()
@@ -400,6 +401,7 @@ public class PriroRexArLogic : InstanceBehaviour<PriroRexArLogic>
         if (info.flag=="1")
         {
             prizeId = info.result.prizeId;
+            prizeValue = info.result.prizeValue.ToString();
             ShowAward();
         }
         else

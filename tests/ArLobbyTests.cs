@@ -56,6 +56,7 @@ public class ArLobbyTests
     public void TreasureHunt_KeyGpsAreaHintLockBoxAwardPrizeAndQuit()
     {
         BootPriroRex();
+        StandInServer.Data.prizes.Reverse();
         Assert.True(Until(() => Harness.Shows("初始识别中...")));
         Assert.True(Until(() => Harness.Logged("[EasyAR] started with key STANDIN-EASYAR-KEY")));
         Assert.True(Until(HintShown));
@@ -72,12 +73,11 @@ public class ArLobbyTests
         Assert.Superset(new HashSet<string> { "show", "dropdown" }, heard);
 
         Click(box);
-        Assert.True(Until(() => Harness.Shows("精美礼品")));
-        Assert.True(Harness.Logged("\"prizeId\":1"));
+        Assert.True(Until(() => Harness.Shows("获得5元话费")));
         Assert.Superset(new HashSet<string> { "open", "gold" }, heard);
         Assert.False(box);
         EngineHost.Frame(1 / 30f);
-        Tap("image", "award_1");
+        Tap("image", "award_2");
         Assert.True(EngineHost.QuitRequested);
         EngineHost.Frame(1 / 30f);
         Assert.False(Find("prizepanel"));
