@@ -28,7 +28,7 @@ namespace NodeCanvas.Tasks.Actions
 			else
 			{
 				ConstLobbyData.gSelectActivity.activityData = GlobalData.gDirectActivityInfo.activityData;
-				ConstLobbyData.gSelectActivityIndex = GlobalMsgData.plug_data.result.Activity.IndexOf(ConstLobbyData.gSelectActivity);
+				ConstLobbyData.gSelectActivityIndex = GlobalMsgData.plug_data.result.Activity.FindIndex(x => x.activityId == ConstLobbyData.gSelectActivity.activityId);
 
 				BookLogic.Msg_EnterGame();
 			}
