@@ -146,7 +146,13 @@ namespace UnityEngine
 
         public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
         public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
-        public Object LoadAsset(string name, Type type) { return type.IsInstanceOfType(asset) ? asset : null; }
+        /// <summary>The bundle's one asset; it carries the name it is asked by (the file is named after its bundle).</summary>
+        public Object LoadAsset(string name, Type type)
+        {
+            if (!type.IsInstanceOfType(asset)) return null;
+            if (!(asset is GameObject)) asset.name = name;
+            return asset;
+        }
 
         public void Unload(bool unloadAllLoadedObjects)
         {
