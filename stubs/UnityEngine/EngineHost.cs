@@ -59,6 +59,7 @@ namespace UnityEngine
         /// <summary>Destroys every object and clears the engine's state, for a new run in the same process.</summary>
         public static void Reset()
         {
+            foreach (GameObject go in allObjects) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
             allObjects.Clear(); pendingDestroy.Clear(); coroutines.Clear(); scenes.Clear(); guiDrawn.Clear();
             pendingScene = null; ActiveScene = ""; QuitRequested = false; AndroidActivity = null;
             lock (Log) Log.Clear();
