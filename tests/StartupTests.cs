@@ -10,13 +10,15 @@ public class StartupTests
     public void FirstStartDownloadsAndReachesTheLobby_SecondStartDownloadsNothing()
     {
         Harness.Reset();
+        StandInServer.Data.bundleVersion = 1002;
         Harness.BootToLobby();
         Assert.True(Downloads() > 0);
-        Assert.Equal(1001, GameConfig.gPlug_Conf.bundle_version);
+        Assert.Equal(1002, GameConfig.gPlug_Conf.bundle_version);
         Assert.Equal("http://203.0.113.10:5438", GameConfig.cServerAddress);
         Assert.Empty(EngineHost.Exceptions);
 
         Harness.Reset(keepCache: true);
+        StandInServer.Data.bundleVersion = 1002;
         Harness.BootToLobby();
         Assert.Equal(0, Downloads());
         Assert.True(Harness.Logged("[FSM] LoadResource_Bundles_Lobby"));
