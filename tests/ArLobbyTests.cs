@@ -15,7 +15,7 @@ public class ArLobbyTests
         return Harness.Until(() =>
         {
             foreach (var source in Object.FindObjectsOfType<AudioSource>())
-                if (source.isPlaying) heard.Add(source.clip.name.Replace("audio_", ""));
+                if (source.isPlaying) heard.Add(source.clip.name);
             return done();
         }, seconds);
     }
@@ -62,7 +62,7 @@ public class ArLobbyTests
         Assert.True(Until(HintShown));
         Assert.True(Harness.Logged("MapManager Location{\"longitude\":\"104.067943\",\"latitude\":\"30.545861\"}"));
         Assert.Equal(1, Checks("1"));
-        Assert.NotNull(Find("arhintpanel").GetComponentInChildren<Image>().sprite);
+        Assert.NotNull(Find("arhintpanel").GetComponent<ArHintPanel>().hintImage.sprite);
         var target = Object.FindObjectOfType<ImageTrackerBehaviour>().Targets.Single();
         Assert.Equal("treasure.png", target.Target.Name);
 

@@ -261,7 +261,7 @@ public class ComponentTests
         EngineHost.Frame(1 / 30f);
         Assert.Equal(3.4f, small.localPosition.x, 4);
 
-        var renderer = Add<MeshRenderer>("model");
+        var renderer = Add<SkinnedMeshRenderer>("model");
         renderer.materials = new[] { new Material(), new Material() };
         renderer.gameObject.AddComponent<SetRenderQueue>();
         Assert.Equal(new[] { 3000, 2000 }, renderer.materials.Select(m => m.renderQueue));
@@ -365,12 +365,7 @@ public class ComponentTests
 
         // show_package_version=1 in a copy of the package config
         Harness.Reset();
-        string data = Path.Combine(Application.temporaryCachePath, "..", "src");
-        string config = Path.Combine(data, "AR_Plug/Resources/ar_plug/config/config.txt");
-        foreach (string file in Directory.GetFiles(Harness.Src + "/AR_Plug/Resources", "*", SearchOption.AllDirectories))
-            File.Copy(file, Directory.CreateDirectory(Path.GetDirectoryName(data + file.Substring(Harness.Src.Length))) + "/" + Path.GetFileName(file));
-        File.WriteAllText(config, File.ReadAllText(config).Replace("show_package_version=0", "show_package_version=1"));
-        Application.dataPath = data;
+        Harness.PlugConfig("show_package_version=0", "show_package_version=1");
         Harness.Boot();
         EngineHost.Frame(1 / 30f);
         Assert.True(Harness.Shows("@FPS :60,Plug_V:100003, Package_V:10001"));

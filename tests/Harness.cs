@@ -8,7 +8,7 @@ using UnityEngine;
 /// <summary>Starts the plug-in as the example host does: server stand-in on 127.0.0.1, proxy, paths, scenes, GlobalManager.</summary>
 public static class Harness
 {
-    public static readonly string Src = FindSrc();
+    public static readonly string Src = StandInServer.FindSrc(AppContext.BaseDirectory);
     static int port;
 
     /// <summary>A clean engine and project state, a fresh server (default data) and, unless kept, a fresh cache.</summary>
@@ -42,7 +42,21 @@ public static class Harness
         Scenes.Register();
     }
 
-    public static void StartServer() { StandInServer.Start(port, Src); }
+    /// <summary>Points the plug at a copy of its package resources whose config has one line replaced (the config is read at boot).</summary>
+    public static void PlugConfig(string from, string to)
+    {
+        string data = Path.Combine(Application.temporaryCachePath, "..", "package");
+        foreach (string dir in new[] { "AR_Plug/Resources", "Resources", "StreamingAssets" })
+            foreach (string file in Directory.GetFiles(Path.Combine(Src, dir), "*", SearchOption.AllDirectories))
+            {
+                string copy = Path.Combine(data, Path.GetRelativePath(Src, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(file, copy);
+            }
+        string conf = Path.Combine(data, "AR_Plug/Resources/ar_plug/config/config.txt");
+        File.WriteAllText(conf, File.ReadAllText(conf).Replace(from, to));
+        Application.dataPath = data;
+    }
 
     /// <summary>Adds GlobalManager to a new object, as the host does.</summary>
     public static GameObject Boot()
@@ -67,11 +81,4 @@ public static class Harness
     }
 
     public static bool Logged(string text) { lock (EngineHost.Log) return EngineHost.Log.Any(l => l.Contains(text)); }
-
-    static string FindSrc()
-    {
-        for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-            if (File.Exists(Path.Combine(dir.FullName, "src", "ARPlug.csproj"))) return Path.Combine(dir.FullName, "src");
-        throw new Exception("src not found");
-    }
 }

@@ -125,17 +125,7 @@ public class NativeBridgeTests
     {
         // is_native_package 0: a package config, so the plug reads it from a copy of the package resources.
         Harness.Reset();
-        string data = Path.Combine(Application.temporaryCachePath, "..", "package");
-        foreach (string dir in new[] { "AR_Plug/Resources", "Resources", "StreamingAssets" })
-            foreach (string file in Directory.GetFiles(Path.Combine(Harness.Src, dir), "*", SearchOption.AllDirectories))
-            {
-                string to = Path.Combine(data, Path.GetRelativePath(Harness.Src, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(to));
-                File.Copy(file, to);
-            }
-        string conf = Path.Combine(data, "AR_Plug/Resources/ar_plug/config/config.txt");
-        File.WriteAllText(conf, File.ReadAllText(conf).Replace("is_native_package=1", "is_native_package=0"));
-        Application.dataPath = data;
+        Harness.PlugConfig("is_native_package=1", "is_native_package=0");
         Application.platform = RuntimePlatform.Android;
         var activity = new Activity();
         EngineHost.AndroidActivity = activity;

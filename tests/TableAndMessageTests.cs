@@ -95,7 +95,7 @@ public class TableAndMessageTests
         byte[] key = System.Text.Encoding.UTF8.GetBytes(DesKey);
         Assert.Equal(plain, EncryptHelper.DESDecrypt(des, key, key));
         // RSA: what the server encrypts with the public half decrypts with EncryManager's key (RSA and None)
-        string pub = (string)typeof(StandInServer).GetField("PublicKey", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        string pub = StandInServer.PublicKey;
         const string secret = "{\"secId\":7,\"secKey\":\"abcdefgh\"}";
         Assert.Equal(secret, enc.Decrypt(EncryptHelper.RSAEncrypt(secret, pub), EncryType.RSA));
         Assert.Equal(secret, enc.Decrypt(EncryptHelper.RSAEncrypt(secret, pub), EncryType.None));

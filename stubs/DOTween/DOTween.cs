@@ -69,8 +69,8 @@ namespace DG.Tweening
 
         internal static void Add(Tweener tween)
         {
-            // Also anew when the engine was reset and the old object is no longer in the scene.
-            if (instance == null || FindObjectOfType<DOTweenComponent>() != instance)
+            // Also anew when the engine was reset, which destroys the old object.
+            if (instance == null)
             {
                 tweens.Clear();
                 var go = new GameObject("[DOTween]");

@@ -13,8 +13,7 @@ static class Program
             if (args[i] == "--port") port = int.Parse(args[i + 1]);
             else if (args[i] == "--src") src = Path.GetFullPath(args[i + 1]);
         }
-        for (var dir = new DirectoryInfo(Directory.GetCurrentDirectory()); src == null && dir != null; dir = dir.Parent)
-            if (File.Exists(Path.Combine(dir.FullName, "src", "ARPlug.csproj"))) src = Path.Combine(dir.FullName, "src");
+        src ??= StandInServer.FindSrc(Directory.GetCurrentDirectory());
         if (src == null) { Console.Error.WriteLine("[server] no src/ARPlug.csproj found; use --src PATH"); return 1; }
         StandInServer.Start(port, src);
         Console.WriteLine("[server] listening on http://127.0.0.1:" + port + ", resources from " + src);

@@ -12,7 +12,7 @@ namespace ServerStandIn;
 
 public static class StandInServer
 {
-    const string PublicKey = "<RSAKeyValue><Modulus>uIuZlM4WWDnVtr+iA4KCg7uX3iUQmV49qQGFo5ZP/9mdzPHV9NV0KcpuiXyomOPRMfV6UXzSrTOIsXW/QLGtAELJxymys54kC8LrHELcw6djbPgHNAVFT/FuJRTbWhCgiw13KBEFc1rv8v80FG5PC66Lt5X2QYAMXAbsC9P3QQk=</Modulus><Exponent>AQAB</Exponent></RSAKeyValue>";
+    public const string PublicKey = "<RSAKeyValue><Modulus>uIuZlM4WWDnVtr+iA4KCg7uX3iUQmV49qQGFo5ZP/9mdzPHV9NV0KcpuiXyomOPRMfV6UXzSrTOIsXW/QLGtAELJxymys54kC8LrHELcw6djbPgHNAVFT/FuJRTbWhCgiw13KBEFc1rv8v80FG5PC66Lt5X2QYAMXAbsC9P3QQk=</Modulus><Exponent>AQAB</Exponent></RSAKeyValue>";
     const string KeyChars = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789";
     static readonly string[] Prefixes = { "PELVORIXManage", "ZHBSManage" };
     static readonly string[] SessionEndpoints = { "activityConfiguration/getActivityTime", "activityConfiguration/activityCurrencyQuery",
@@ -28,7 +28,6 @@ public static class StandInServer
 
     public static ServerData Data;
     public static List<Dictionary<string, string>> ReceivedOperations = new();
-    public static int Port { get; private set; }
 
     public static void Start(int port, string srcRoot, string dataFile = null)
     {
@@ -43,7 +42,6 @@ public static class StandInServer
         app = builder.Build();
         app.Run(Handle);
         app.StartAsync().GetAwaiter().GetResult();
-        Port = port;
     }
 
     public static void Stop()
@@ -52,6 +50,14 @@ public static class StandInServer
         app.StopAsync().GetAwaiter().GetResult();
         ((IDisposable)app).Dispose();
         app = null;
+    }
+
+    /// <summary>The repository's src/ folder, found by walking up from a folder; null when there is none.</summary>
+    public static string FindSrc(string from)
+    {
+        for (var dir = new DirectoryInfo(from); dir != null; dir = dir.Parent)
+            if (File.Exists(Path.Combine(dir.FullName, "src", "ARPlug.csproj"))) return Path.Combine(dir.FullName, "src");
+        return null;
     }
 
     public static int FreePort()

@@ -16,15 +16,11 @@ namespace UnityEngine
         public byte[] bytes { get; internal set; }
     }
 
-    public class Texture : Object
-    {
-        public int width { get; protected set; }
-        public int height { get; protected set; }
-    }
-
-    public class Texture2D : Texture
+    public class Texture2D : Object
     {
         Color32[] pixels;
+        public int width { get; }
+        public int height { get; }
         public Texture2D(int width, int height)
         {
             this.width = width; this.height = height;
@@ -33,7 +29,6 @@ namespace UnityEngine
         public void SetPixels32(Color32[] colors) { Array.Copy(colors, pixels, pixels.Length); }
         public void SetPixels(Color[] colors) { for (int i = 0; i < pixels.Length; i++) pixels[i] = colors[i]; }
         public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
-        public Color[] GetPixels() { return pixels.Select(p => (Color)p).ToArray(); }
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
         {
             var block = new Color[blockWidth * blockHeight];
@@ -42,7 +37,6 @@ namespace UnityEngine
                     block[row * blockWidth + col] = pixels[(y + row) * width + x + col];
             return block;
         }
-        public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
         public void Apply() { }
     }
 
@@ -75,7 +69,6 @@ namespace UnityEngine
         internal static void ClearCache() { cache.Clear(); }
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
-        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
         public static Object Load(string path, Type type)
         {
@@ -187,7 +180,7 @@ namespace UnityEngine
             if (source == null) return original;
             var map = new Dictionary<Object, Object>();
             GameObject copy = CloneTree(source, map);
-            copy.name = source.name + (source.isAsset ? "(Clone)" : "(Clone)");
+            copy.name = source.name + "(Clone)";
             foreach (var pair in map.ToList())
                 if (pair.Key is Component from && !(from is Transform)) CopyFields(from, (Component)pair.Value, map);
             if (parent != null) copy.transform.SetParent(parent, false);
@@ -198,7 +191,7 @@ namespace UnityEngine
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
         {
             var go = new GameObject(src.name, false);
-            go.layer = src.layer; go.tag = src.tag;
+            go.layer = src.layer;
             go.SetActiveSilently(src.activeSelf);
             map[src] = go;
             foreach (Component c in src.components)
@@ -331,7 +324,6 @@ namespace UnityEngine
                 }
             }
             if (node["position"] != null) go.transform.localPosition = (Vector3)ToValue(typeof(Vector3), node["position"], go, null);
-            if (node["rotation"] != null) go.transform.localEulerAngles = (Vector3)ToValue(typeof(Vector3), node["rotation"], go, null);
             if (node["scale"] != null) go.transform.localScale = (Vector3)ToValue(typeof(Vector3), node["scale"], go, null);
             foreach (JObject child in (node["children"] as JArray ?? new JArray()).Cast<JObject>()) Build(child, go.transform, fixups);
             return go;
@@ -341,15 +333,9 @@ namespace UnityEngine
         {
             FieldInfo f = Cloner.Fields(target.GetType()).FirstOrDefault(x => x.Name == name)
                 ?? target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (f != null)
-            {
-                if (typeof(Object).IsAssignableFrom(f.FieldType)) fixups.Add(() => f.SetValue(target, Resolve(holder, (string)value, f.FieldType)));
-                else f.SetValue(target, ToValue(f.FieldType, value, holder, fixups));
-                return;
-            }
-            PropertyInfo prop = target.GetType().GetProperty(name);
-            if (prop == null) throw new Exception("prefab: " + target.GetType().Name + " has no field " + name);
-            prop.SetValue(target, ToValue(prop.PropertyType, value, holder, fixups));
+            if (f == null) throw new Exception("prefab: " + target.GetType().Name + " has no field " + name);
+            if (typeof(Object).IsAssignableFrom(f.FieldType)) fixups.Add(() => f.SetValue(target, Resolve(holder, (string)value, f.FieldType)));
+            else f.SetValue(target, ToValue(f.FieldType, value, holder, fixups));
         }
 
         static object ToValue(Type t, JToken v, GameObject holder, List<Action> fixups)

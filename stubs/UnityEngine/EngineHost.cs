@@ -74,7 +74,7 @@ namespace UnityEngine
 
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 
-        /// <summary>Runs one frame: Start for new behaviours, Update, coroutines, OnGUI, then destruction and scene loads.</summary>
+        /// <summary>Runs one frame: Start for new behaviours, Update, animators, coroutines, OnGUI, then destruction and scene loads.</summary>
         public static void Frame(float deltaTime)
         {
             Time.deltaTime = deltaTime;
@@ -84,8 +84,6 @@ namespace UnityEngine
                 if (Alive(mb)) { mb.started = true; Invoke(mb, "Start"); }
             foreach (MonoBehaviour mb in LiveBehaviours().Where(b => b.started).ToList())
                 if (Alive(mb)) Invoke(mb, "Update");
-            foreach (MonoBehaviour mb in LiveBehaviours().Where(b => b.started).ToList())
-                if (Alive(mb)) Invoke(mb, "LateUpdate");
             foreach (Animator a in Object.FindObjectsOfType<Animator>()) if (a.enabled) a.Tick();
             RunCoroutines();
             guiDrawn.Clear();
@@ -122,7 +120,6 @@ namespace UnityEngine
 
         /// <summary>A live object by name, active or not.</summary>
         public static GameObject FindAny(string name) { return SceneObjects().FirstOrDefault(g => g.name == name); }
-        public static IEnumerable<GameObject> Objects() { return SceneObjects().ToList(); }
 
         // ---- lifecycle ----
         internal static void Wake(Component c)
@@ -221,8 +218,7 @@ namespace UnityEngine
             if (m == null) return false;
             try
             {
-                object r = m.Invoke(target, args);
-                if (r is IEnumerator e && method == "Start") StartCoroutine(target, e);
+                m.Invoke(target, args);
             }
             catch (TargetInvocationException e) { Report(e.InnerException); }
             return true;

@@ -23,8 +23,6 @@ namespace UnityEngine.Events
         [NonSerialized] List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { (listeners ??= new List<UnityAction>()).Add(call); }
-        public void RemoveListener(UnityAction call) { listeners?.Remove(call); }
-        public void RemoveAllListeners() { listeners?.Clear(); }
         internal void AddPersistent(Object target, string method) { persistentCalls.Add(new PersistentCall { target = target, methodName = method }); }
 
         public void Invoke()
@@ -62,29 +60,21 @@ namespace UnityEngine.UI
     public class Graphic : EventSystems.UIBehaviour
     {
         public Color color = Color.white;
-        public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
 
-    public class MaskableGraphic : Graphic { }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text = string.Empty;
         public int fontSize = 14;
         public float preferredWidth { get { return (text ?? "").Length * fontSize; } }
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public Sprite sprite;
     }
 
-    public class Selectable : EventSystems.UIBehaviour
-    {
-        public bool interactable = true;
-    }
-
-    public class Button : Selectable
+    public class Button : EventSystems.UIBehaviour
     {
         public UnityEvent onClick = new UnityEvent();
     }
@@ -105,16 +95,13 @@ namespace UnityEngine
     public class GUISkin
     {
         public GUIStyle box = new GUIStyle();
-        public GUIStyle label = new GUIStyle();
     }
 
     public static class GUI
     {
         public static GUISkin skin = new GUISkin();
-        public static void Box(Rect position, string text) { Draw(text); }
         public static void Box(Rect position, string text, GUIStyle style) { Draw(text); }
         public static void Label(Rect position, string text) { Draw(text); }
-        public static void Label(Rect position, string text, GUIStyle style) { Draw(text); }
         static void Draw(string text) { if (!string.IsNullOrEmpty(text)) EngineHost.guiDrawn.Add(text); }
     }
 }

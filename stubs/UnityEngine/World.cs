@@ -26,7 +26,6 @@ namespace UnityEngine
         public static void QueueTouch(Vector2 screenPoint) { touches.Add(new Touch { fingerId = touches.Count, position = screenPoint, phase = TouchPhase.Began }); }
 
         public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
-        public static bool GetMouseButton(int button) { return button == 0 && mouseDown; }
         public static int touchCount { get { return touches.Count; } }
         public static Touch GetTouch(int index) { return touches[index]; }
         internal static void EndFrame() { mouseDown = false; touches.Clear(); }
@@ -105,24 +104,19 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public Material[] materials = { new Material() };
-        public Material material { get { return materials[0]; } }
     }
-    public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }
 
     public class StateMachineBehaviour : ScriptableObject
     {
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
     public struct AnimatorStateInfo
     {
         internal string name;
         public float normalizedTime;
-        public float length;
         public bool IsName(string n) { return name == n; }
     }
 
@@ -153,8 +147,7 @@ namespace UnityEngine
 
         AnimatorState State(string n) { return states.FirstOrDefault(s => s.name == n); }
 
-        public void Play(string stateName) { Play(stateName, 0); }
-        public void Play(string stateName, int layer)
+        public void Play(string stateName)
         {
             current = stateName;
             enteredAt = Time.time;
@@ -166,7 +159,7 @@ namespace UnityEngine
             if (!attached.TryGetValue(stateName, out var list)) return;
             foreach (StateMachineBehaviour b in list.ToArray())
             {
-                try { b.OnStateEnter(this, GetCurrentAnimatorStateInfo(layer), layer); }
+                try { b.OnStateEnter(this, GetCurrentAnimatorStateInfo(0), 0); }
                 catch (Exception e) { EngineHost.Report(e); }
             }
         }
@@ -174,7 +167,7 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             float length = State(current)?.length ?? 1f;
-            return new AnimatorStateInfo { name = current, length = length, normalizedTime = current == null ? 0 : (Time.time - enteredAt) / length };
+            return new AnimatorStateInfo { name = current, normalizedTime = current == null ? 0 : (Time.time - enteredAt) / length };
         }
 
         internal void Tick()
@@ -193,7 +186,6 @@ namespace UnityEngine
         public List<string> played = new List<string>();
         public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
         public bool Play(string animation, PlayMode mode) { played.Add(animation); return true; }
-        public bool IsPlaying(string name) { return played.Count > 0 && played[played.Count - 1] == name; }
     }
 
     public class AudioSource : Behaviour
@@ -214,7 +206,6 @@ namespace UnityEngine
     {
         internal object target;
         internal AndroidJavaObject(object target) { this.target = target; }
-        public AndroidJavaObject(string className, params object[] args) { }
 
         public void Call(string methodName, params object[] args) { Invoke(methodName, args); }
         public T Call<T>(string methodName, params object[] args) { return (T)Convert.ChangeType(Invoke(methodName, args), typeof(T)); }
@@ -252,7 +243,6 @@ namespace UnityEngine.SceneManagement
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
         /// <summary>Loads at the end of the frame: destroys every root not kept by DontDestroyOnLoad, runs the host's builder.</summary>
         public static void LoadScene(string sceneName) { EngineHost.pendingScene = sceneName; }
-        public static Scene GetActiveScene() { return new Scene { name = EngineHost.ActiveScene }; }
         internal static void RaiseLoaded(string name)
         {
             try { sceneLoaded?.Invoke(new Scene { name = name }, LoadSceneMode.Single); }
