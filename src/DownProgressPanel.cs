@@ -121,6 +121,7 @@ public class DownProgressPanel : SingletonUI<DownProgressPanel>
 
     private void DownBundle_Fail_CallBack(Data_Bundle bundle, WWW www)
     {
+        mCurrentDownThreadCount --;
         downing_bundles.Remove(www);
         ready_down_bundles.Add(bundle);
         NetError();

@@ -67,4 +67,22 @@ public class StartupBranchTests
         Assert.True(Harness.Until(() => Harness.Shows("磁盘空间已满,请先清理磁盘!")));
         Assert.Equal("UpdatePlugResource", Harness.State);
     }
+
+    [Fact]
+    public void FailedBundleDownloadsAreRetried_TheyFinishOnceTheServerAnswersAgain()
+    {
+        Harness.Reset();
+        Harness.BootToLobby();
+        var bundles = new List<Data_Bundle>(NodeCanvas.Tasks.Actions.MainLogic_CheckPlugResource.gDownPlugResourceList);
+        int saved = 0;
+        bool over = false;
+        StandInServer.Stop();
+        SingletonUI<DownProgressPanel>.Instance.Open("下载插件资源({0}KB/{1}KB)", bundles, www => saved++, () => over = true);
+        Assert.True(Harness.Until(() => Harness.Shows("网络异常,请检查网络,重试!")));
+        EngineHost.RunFor(1);
+
+        StandInServer.Start(((System.Net.WebProxy)System.Net.WebRequest.DefaultWebProxy).Address.Port, Harness.Src);
+        Assert.True(Harness.Until(() => over, 10));
+        Assert.Equal(bundles.Count, saved);
+    }
 }
