@@ -64,10 +64,15 @@ public class ResourceManager : SingletonBehaviour<ResourceManager>
         }
         else
         {
-            string _path = ResourcesHelper.GetResourcePath_Base(gResourceLocation) + data.bundle_path;
             // mTotalBundles gets its entry only when the request reports back through
-            // CallBack_LoadBundleOver.
-            AssetBundleCreateRequest bundle_request = AssetBundle.LoadFromFileAsync(_path);
+            // CallBack_LoadBundleOver; until then a second request for this md5 shares the load.
+            AssetBundleCreateRequest bundle_request;
+            if (!mLoadingBundles.TryGetValue(data.bundle_md5, out bundle_request))
+            {
+                string _path = ResourcesHelper.GetResourcePath_Base(gResourceLocation) + data.bundle_path;
+                bundle_request = AssetBundle.LoadFromFileAsync(_path);
+                mLoadingBundles.Add(data.bundle_md5, bundle_request);
+            }
 
             //回调
             call_back(new BundleRequest(data, bundle_request, CallBack_LoadBundleOver));
@@ -77,9 +82,12 @@ public class ResourceManager : SingletonBehaviour<ResourceManager>
     //bundle加载回调
     void CallBack_LoadBundleOver(Data_Bundle data, AssetBundle bundle)
     {
-        // The shared entry starts at count 1. Dictionary.Add requires that no entry with this md5
-        // exists yet.
-        mTotalBundles.Add(data.bundle_md5, new BundleCount(data, bundle));
+        // The shared entry starts at count 1; each later request that shared the load adds one.
+        mLoadingBundles.Remove(data.bundle_md5);
+        if (mTotalBundles.ContainsKey(data.bundle_md5))
+            mTotalBundles[data.bundle_md5].Add();
+        else
+            mTotalBundles.Add(data.bundle_md5, new BundleCount(data, bundle));
     }
 
     //卸载bundle
@@ -231,6 +239,7 @@ public class ResourceManager : SingletonBehaviour<ResourceManager>
 
     //记录bundle
     public Dictionary<string, BundleCount> mTotalBundles = new Dictionary<string, BundleCount>();
+    Dictionary<string, AssetBundleCreateRequest> mLoadingBundles = new Dictionary<string, AssetBundleCreateRequest>();
 
     public Dictionary<string, Data_Bundle> mPlugBundles = new Dictionary<string, Data_Bundle>();
     public Dictionary<string, Data_Bundle> mLobbyBundles = new Dictionary<string, Data_Bundle>();

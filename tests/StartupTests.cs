@@ -85,4 +85,23 @@ public class StartupBranchTests
         Assert.True(Harness.Until(() => over, 10));
         Assert.Equal(bundles.Count, saved);
     }
+
+    [Fact]
+    public void TwoBundlesWithOneMd5LoadOnce_BothNamesServeTheAsset()
+    {
+        Harness.Reset();
+        Harness.BootToLobby();
+        ResourceManager resources = SingletonBehaviour<ResourceManager>.Instance;
+        string path = resources.mLobbyBundles["config_award"].bundle_path;
+        var bundles = new List<Data_Bundle> {
+            new Data_Bundle { bundle_name = "config_a", bundle_md5 = "same", bundle_size = "1", bundle_path = path },
+            new Data_Bundle { bundle_name = "config_b", bundle_md5 = "same", bundle_size = "1", bundle_path = path } };
+        bool over = false;
+        SingletonUI<LoadProgressPanel>.Instance.Open("正在加载游戏资源({0}%)", ResourceSource.game, bundles, () => over = true);
+        Assert.True(Harness.Until(() => over, 10));
+        Assert.Equal(2, resources.mTotalBundles["same"].count);
+        Assert.NotNull(resources.GetResource<TextAsset>(ResourceSource.game, "config/", "a"));
+        Assert.NotNull(resources.GetResource<TextAsset>(ResourceSource.game, "config/", "b"));
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }
