@@ -10,7 +10,7 @@ public class MessageManager : SingletonBehaviour<MessageManager>
 {
     public static int opTime;
 
-    Queue<HttpRespond> httpResponds = new Queue<HttpRespond>();
+    System.Collections.Concurrent.ConcurrentQueue<HttpRespond> httpResponds = new System.Collections.Concurrent.ConcurrentQueue<HttpRespond>();
     X509Certificate2 x509c;
     protected override void DoInit()
     {
@@ -24,8 +24,9 @@ public class MessageManager : SingletonBehaviour<MessageManager>
 
     protected override void DoUpdate(float delta)
     {
-        while (httpResponds.Count > 0) {
-            httpResponds.Dequeue().OnExecute();
+        HttpRespond respond;
+        while (httpResponds.TryDequeue(out respond)) {
+            respond.OnExecute();
         }
     }
 
@@ -35,7 +36,7 @@ public class MessageManager : SingletonBehaviour<MessageManager>
     /// <param name="msg_url">URL 带参格式示例： 带活动参数的接口?activity;undum</param>
     public void SendMsg(string msg_url, System.Action<WWW> ok, System.Action<WWW> fail, params object[] data)
     {
-        StartCoroutine(Send(GameConfig.cServerAddress.Replace("https:", "http:") + msg_url, ok, fail, data));
+        StartCoroutine(Send(GameConfig.cServerAddress + msg_url, ok, fail, data));
     }
 
     public void SendMsg(string url,System.Action<WWW> ok = null, System.Action<WWW> fail = null)

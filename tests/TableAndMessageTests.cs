@@ -114,6 +114,13 @@ public class TableAndMessageTests
         Assert.False(ok);
         Assert.Equal(GameConfig.cServerAddress + "/PELVORIXManage/activityConfiguration/activityCurrencyQuery?id=42&data=customerId=13800000000&goodsType=3&opTime=0", failed.url);
         Assert.True(Harness.Logged(failed.url + ":网络未开启"));
+
+        // SendMsg with values keeps the server address's https
+        GameConfig.cServerAddress = "https://203.0.113.10:5438";
+        WWW sent = null;
+        MessageManager.Instance.SendMsg("/ZHBSManage/plugout/saveUserOperate?orgId", w => sent = w, w => sent = w, "org");
+        Assert.True(Harness.Until(() => sent != null, 10));
+        Assert.Equal("https://203.0.113.10:5438/ZHBSManage/plugout/saveUserOperate", sent.url);
     }
 
     [Fact]
