@@ -126,7 +126,7 @@ public class BookLogic : InstanceBehaviour<BookLogic>
             for (int i = 0; i < listTime.Count; i++)
             {
                 listTime[i] = listTime[i] - 1;
-                if (listTime[i] <= 0)
+                if (listTime[i] <= 0 && i < mHuoDongs.Count)
                 {
                     mHuoDongs[i].SetActive(false);
                 }

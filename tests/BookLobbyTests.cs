@@ -33,7 +33,11 @@ public class BookLobbyTests
     public void Lobby_ShowsGoldMaskedPhoneSlidingIn_IconsAtPositions_ShownByBookStates_HiddenWhenTimeRunsOut()
     {
         Harness.Reset();
-        Harness.BootToLobby();
+        Harness.Boot();
+        Assert.True(Harness.Until(() => GlobalMsgData.plug_data != null));
+        // a time past the login's activities, with no icon, runs out first
+        StandInServer.Data.activities.Add(new ServerData.Activity { activityId = 1003, timeDisplay = 1 });
+        Assert.True(Harness.Until(() => EngineHost.ActiveScene == "book_mould1_start" && !SingletonUI<LoadProgressPanel>.Instance._Open));
         GlobalData.gNativeInfo.phoneNum = "13812345678";
         Assert.True(Paced(() => Harness.Shows("1280")));
         Assert.True(Harness.Shows("138****5678"));
