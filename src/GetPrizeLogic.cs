@@ -26,13 +26,14 @@ public class GetPrizeLogic : InstanceBehaviour<GetPrizeLogic>
     /// <param name="prizeValue"></param>
     public void OpenAward(ResourceSource sourceTpye, int prizeId, string prizeValue, System.Action prizeComplete)
     {
-        // The indexer throws KeyNotFoundException for an unknown id, before the checks below run.
-        Data_Award dataAward = mAward[prizeId];
+        // An id the table does not hold gives null, so the checks below open nothing.
+        Data_Award dataAward;
+        mAward.TryGetValue(prizeId, out dataAward);
 
 
-        Debug.Log("prizeId = " + prizeId + "dataAward.award_res" + dataAward.award_res + "prizeValue" + prizeValue);
+        Debug.Log("prizeId = " + prizeId + "dataAward.award_res" + (dataAward != null ? dataAward.award_res : null) + "prizeValue" + prizeValue);
 
-        // Id 0 opens nothing, and neither does an award_type other than "1" or "2". In those cases
+        // An unknown id, id 0, or an award_type other than "1" or "2" opens nothing. In those cases
         // prizeComplete is never called.
         if (dataAward != null && prizeId != 0)
         {

@@ -104,6 +104,12 @@ public class ArLobbyTests
         Assert.Equal("", Find("award_1").GetComponent<PrizeItem>().textValue.text);
         Tap("image", "award_1");
         Assert.Equal(2, done);
+
+        // an id the award table does not hold opens nothing
+        GetPrizeLogic.Instance.OpenAward(ResourceSource.lobby, 0, "", () => done++);
+        Harness.Until(() => false, 0.1f);
+        Assert.False(Harness.Shows("获得"));
+        Assert.Equal(2, done);
     }
 
     [Fact]
