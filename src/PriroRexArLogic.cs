@@ -414,6 +414,8 @@ public class PriroRexArLogic : InstanceBehaviour<PriroRexArLogic>
     private void Msg_GetAwardFaild(HttpRespondData data)
     {
         SingletonUI<LoadingPanel>.Instance.Close();
+        goTreasureBox.GetComponent<BoxCollider>().enabled = true;
+        animName = "play";
         SingletonUI<NoticePanel>.Instance.Open("获取奖励失败", SingletonUI<NoticePanel>.Instance.Close);
     }
 }

@@ -183,8 +183,12 @@ public class ArLobbyTests
         StandInServer.Stop();
         Click(box);
         Assert.True(Until(() => Harness.Shows("获取奖励失败")));
-        Assert.False(box.GetComponent<BoxCollider>().enabled);
+        Assert.True(box.GetComponent<BoxCollider>().enabled);
 
+        SingletonUI<NoticePanel>.Instance.OK();
+        // the box can be tapped again: the claim is sent once more
+        Click(box);
+        Assert.True(Until(() => Harness.Shows("获取奖励失败")));
         SingletonUI<NoticePanel>.Instance.OK();
         Object.FindObjectsOfType<Button>().First(b => b.name == "exitpanel").onClick.Invoke();
         Assert.True(Harness.Shows("您确定退出?"));
