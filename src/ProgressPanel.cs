@@ -15,9 +15,10 @@ public class ProgressPanel : SingletonUI<ProgressPanel>
 	private float mprogress;
 	private int mTotalTaskSize;
 	/// <summary>
-	/// Tasks are stored here but never polled. Progress changes only through AddTask.
+	/// Tasks and their sizes; DoUpdate polls them, so progress is their done size over the total.
 	/// </summary>
 	private List<WWW> mTask = new List<WWW> ();
+	private List<int> mTaskSize = new List<int> ();
 	public float mLerpFactor = 10;
 
 	public void Open(string text)
@@ -25,6 +26,7 @@ public class ProgressPanel : SingletonUI<ProgressPanel>
 		mprogress = 0;
 		mTotalTaskSize = 0;
 		mTask.Clear ();
+		mTaskSize.Clear ();
 
 		SetText(text);
 		mImage.localScale = new Vector3(0, 1, 1);
@@ -49,6 +51,7 @@ public class ProgressPanel : SingletonUI<ProgressPanel>
 			return;
 
 		mTask.Add (www);
+		mTaskSize.Add (size);
 
 		// The completed amount is kept while the total grows. For example, 0.5 of 100 with 100
 		// added gives 50/200 = 0.25.
@@ -63,6 +66,12 @@ public class ProgressPanel : SingletonUI<ProgressPanel>
 
 	protected override void DoUpdate (float delta)
 	{
+		float doneSize = 0;
+		for (int i = 0; i < mTask.Count; i++)
+			doneSize += mTask[i].progress * mTaskSize[i];
+		if (mTotalTaskSize > 0)
+			mprogress = doneSize / mTotalTaskSize;
+
 		float lastScaleX = mImage.localScale.x;
 		// The bar's x scale eases toward mprogress at delta*10 per frame.
 		SetProgressSize (Mathf.Lerp (lastScaleX, mprogress, delta * mLerpFactor));

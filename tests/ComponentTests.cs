@@ -295,7 +295,7 @@ public class ComponentTests
     [Fact]
     public void Panels_WebView_Progress_Test()
     {
-        Harness.Reset(startServer: false);
+        Harness.Reset();
         var canvas = Rect("canvas", 1280, 720);
         var lockPanel = Rect("lockpanel", 600, 600, canvas).gameObject.AddComponent<ArLockPanel>();
         lockPanel.Open();
@@ -330,6 +330,8 @@ public class ComponentTests
         progress.Open("加载中");
         EngineHost.Frame(1 / 30f);
         Assert.True(Harness.Shows("加载中") && progress.mImage.localScale.x == 0);
+        progress.AddTask(new WWW("http://bundles.example/100003/Version.txt"), 10);
+        Assert.True(Harness.Until(() => progress.mImage.localScale.x > 0.9f, 5));
         progress.Close();
         Assert.False(Harness.Shows("加载中"));
 

@@ -73,6 +73,7 @@ namespace UnityEngine
 
         public string url { get; }
         public bool isDone { get { return task.IsCompleted; } }
+        public float progress { get { return isDone ? 1 : 0; } }
         public string error { get { return isDone ? failure : null; } }
         public byte[] bytes { get { return isDone && body != null ? body : new byte[0]; } }
         public string text { get { return new System.Text.UTF8Encoding(false).GetString(bytes); } }
