@@ -331,7 +331,7 @@ public class ComponentTests
         EngineHost.Frame(1 / 30f);
         Assert.True(Harness.Shows("加载中") && progress.mImage.localScale.x == 0);
         progress.AddTask(new WWW("http://bundles.example/100003/Version.txt"), 10);
-        Assert.True(Harness.Until(() => progress.mImage.localScale.x > 0.9f, 5));
+        Assert.True(Harness.Until(() => progress.mImage.localScale.x > 0.9f));
         progress.Close();
         Assert.False(Harness.Shows("加载中"));
 

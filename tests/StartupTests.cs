@@ -82,7 +82,7 @@ public class StartupBranchTests
         EngineHost.RunFor(1);
 
         StandInServer.Start(((System.Net.WebProxy)System.Net.WebRequest.DefaultWebProxy).Address.Port, Harness.Src);
-        Assert.True(Harness.Until(() => over, 10));
+        Assert.True(Harness.Until(() => over));
         Assert.Equal(bundles.Count, saved);
     }
 
@@ -98,7 +98,7 @@ public class StartupBranchTests
             new Data_Bundle { bundle_name = "config_b", bundle_md5 = "same", bundle_size = "1", bundle_path = path } };
         bool over = false;
         SingletonUI<LoadProgressPanel>.Instance.Open("正在加载游戏资源({0}%)", ResourceSource.game, bundles, () => over = true);
-        Assert.True(Harness.Until(() => over, 10));
+        Assert.True(Harness.Until(() => over));
         Assert.Equal(2, resources.mTotalBundles["same"].count);
         Assert.NotNull(resources.GetResource<TextAsset>(ResourceSource.game, "config/", "a"));
         Assert.NotNull(resources.GetResource<TextAsset>(ResourceSource.game, "config/", "b"));

@@ -119,7 +119,7 @@ public class TableAndMessageTests
         GameConfig.cServerAddress = "https://203.0.113.10:5438";
         WWW sent = null;
         MessageManager.Instance.SendMsg("/ZHBSManage/plugout/saveUserOperate?orgId", w => sent = w, w => sent = w, "org");
-        Assert.True(Harness.Until(() => sent != null, 10));
+        Assert.True(Harness.Until(() => sent != null));
         Assert.Equal("https://203.0.113.10:5438/ZHBSManage/plugout/saveUserOperate", sent.url);
     }
 
