@@ -133,16 +133,17 @@ public class ReadTable
                         fieldinfo.SetValue(obj, ParseClass(fieldinfo.FieldType, data, ref datanum));
                     }
                 }
-                catch
+                catch (Exception e)
                 {
-                    throw new NullReferenceException("需要:" + t.Name + "类型");
+                    throw new NullReferenceException("需要:" + t.Name + "类型", e);
                 }
 
             }
         }
-        catch
+        catch (Exception e)
         {
-            Debug.LogError("run here");
+            Debug.LogError(e);
+            throw;
         }
 
         return obj;

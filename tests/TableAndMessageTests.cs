@@ -73,11 +73,12 @@ public class TableAndMessageTests
         // bool other than 0/1 is false, empty cells keep defaults, missing columns too
         Row row = ReadTable.Read<Row>("3\t\t2\t\t\t");
         Assert.Equal((3, "", false, Vector3.zero, 0, RowKind.Plain, null), (row.id, row.name, row.on, row.pos, row.ids.Length, row.kind, row.part));
-        // a cell that does not parse stops the line there and logs
+        // a cell that does not parse fails the read, naming the type, with the parse error inside, and logs
         EngineHost.Log.Clear();
-        row = ReadTable.Read<Row>("x\tbox");
-        Assert.Null(row.name);
-        Assert.True(Harness.Logged("run here"));
+        var failed = Assert.Throws<NullReferenceException>(() => ReadTable.Read<Row>("x\tbox"));
+        Assert.Contains("Row", failed.Message);
+        Assert.IsType<FormatException>(failed.InnerException);
+        Assert.True(Harness.Logged("需要:Row类型"));
     }
 
     [Fact]
