@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Reflection;
 using System.Collections;
 using System.Collections.Generic;
@@ -163,7 +164,7 @@ public class ReadTable
         }
         else if (t.Equals(typeof(float)))
         {
-            return float.Parse(temp);
+            return float.Parse(temp, CultureInfo.InvariantCulture);
         }
         else if (t.Equals(typeof(bool)))
         {
@@ -200,7 +201,7 @@ public class ReadTable
         }
         else if (t.Equals(typeof(double)))
         {
-            return double.Parse(temp);
+            return double.Parse(temp, CultureInfo.InvariantCulture);
         }
         else if (t.Equals(typeof(ulong)))
         {
@@ -220,7 +221,7 @@ public class ReadTable
             return Vector2.zero;
         string[] d = temp.Replace('[', ' ').Replace(']', ' ').Split(',');
         
-        return new Vector2(float.Parse(d[0]),float.Parse(d[1]));
+        return new Vector2(float.Parse(d[0], CultureInfo.InvariantCulture),float.Parse(d[1], CultureInfo.InvariantCulture));
     }
 
     //解析向量
@@ -232,7 +233,7 @@ public class ReadTable
         if (temp.Equals(string.Empty))
             return Vector3.zero;
         string[] d = temp.Replace('[', ' ').Replace(']', ' ').Split(',');
-        Vector3 v3 = new Vector3(float.Parse(d[0]), float.Parse(d[1]), float.Parse(d[2]));
+        Vector3 v3 = new Vector3(float.Parse(d[0], CultureInfo.InvariantCulture), float.Parse(d[1], CultureInfo.InvariantCulture), float.Parse(d[2], CultureInfo.InvariantCulture));
         return v3;
     }
     //解析数组

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Reflection;
 using System.Collections.Generic;
 using UnityEngine;
@@ -66,7 +67,7 @@ public class ReadTableFromJson
         }
         else if (t.Equals(typeof(float)))
         {
-            return float.Parse(temp);
+            return float.Parse(temp, CultureInfo.InvariantCulture);
         }
         else if (t.Equals(typeof(bool)))
         {
@@ -103,7 +104,7 @@ public class ReadTableFromJson
         }
         else if (t.Equals(typeof(double)))
         {
-            return double.Parse(temp);
+            return double.Parse(temp, CultureInfo.InvariantCulture);
         }
         else if (t.Equals(typeof(ulong)))
         {
@@ -122,7 +123,7 @@ public class ReadTableFromJson
         if (temp.Equals(string.Empty))
             return Vector3.zero;
         string[] d = temp.Split('|');
-        Vector3 v3 = new Vector3(float.Parse(d[0]), float.Parse(d[1]), float.Parse(d[2]));
+        Vector3 v3 = new Vector3(float.Parse(d[0], CultureInfo.InvariantCulture), float.Parse(d[1], CultureInfo.InvariantCulture), float.Parse(d[2], CultureInfo.InvariantCulture));
         return v3;
     }
     //解析数组

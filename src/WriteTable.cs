@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Reflection;
 
 public class WriteTable
@@ -72,14 +73,14 @@ public class WriteTable
         string str = string.Empty;
         for (int i = 0; i < array.Length; i++)
         {
-            str += array.GetValue(i).ToString() + ",";
+            str += Convert.ToString(array.GetValue(i), CultureInfo.InvariantCulture) + ",";
         }
         return str + "\t";
     }
 
     private static string ParseVector3(Vector3 data)
     {
-        return "[" + data.x.ToString() + "," + data.y.ToString() + "," + data.z.ToString() + "]" + "\t";
+        return "[" + data.x.ToString(CultureInfo.InvariantCulture) + "," + data.y.ToString(CultureInfo.InvariantCulture) + "," + data.z.ToString(CultureInfo.InvariantCulture) + "]" + "\t";
     }
 
     private static string ParseEnum(object data)
@@ -98,6 +99,6 @@ public class WriteTable
                 return "1" + "\t";
         }
         else
-            return data.ToString() + "\t";
+            return Convert.ToString(data, CultureInfo.InvariantCulture) + "\t";
     }
 }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Reflection;
 using System.Collections.Generic;
 
@@ -82,7 +83,7 @@ public class WriteTableToJson
             }
             else
             {
-                str += tem.ToString();
+                str += Convert.ToString(tem, CultureInfo.InvariantCulture);
             }
 
             if (i < array.Length - 1)
@@ -93,7 +94,7 @@ public class WriteTableToJson
 
     private static string ParseVector3(Vector3 data)
     {
-        return data.x.ToString() + "|" + data.y.ToString() + "|" + data.z.ToString();
+        return data.x.ToString(CultureInfo.InvariantCulture) + "|" + data.y.ToString(CultureInfo.InvariantCulture) + "|" + data.z.ToString(CultureInfo.InvariantCulture);
     }
 
     private static string ParseEnum(object data)
@@ -112,6 +113,6 @@ public class WriteTableToJson
                 return "1";
         }
         else
-            return data.ToString();
+            return Convert.ToString(data, CultureInfo.InvariantCulture);
     }
 }

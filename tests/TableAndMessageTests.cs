@@ -18,6 +18,9 @@ public class TableAndMessageTests
     public void Tables_ReadWriteJson_SelectActivity_BagArgment()
     {
         Harness.Reset(startServer: false);
+        // in a comma-decimal locale, tables still read and write decimal points
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
         // dictionary: two header lines skipped by startline; Vector2 and bools 0/1
         var spots = ReadTable.Read<Dictionary<string, Spot>>("key\tuv\tshown\n#\nbox\t[0.5,2]\t1\ncoin\t[1,1]\t0\n", 2);
         Assert.Equal(new[] { "box", "coin" }, spots.Keys);
@@ -60,6 +63,7 @@ public class TableAndMessageTests
         Assert.Null(bag.GetBagArgment());
         bag.bag_dict_argment["rate"] = 1;
         Assert.Throws<FormatException>(() => bag.GetBagArgment());
+        System.Globalization.CultureInfo.CurrentCulture = culture;
     }
 
     [Fact]
