@@ -71,7 +71,7 @@ public class WriteTable
     private static string ParseArray(Array array)
     {
         string str = string.Empty;
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; array != null && i < array.Length; i++)
         {
             str += Convert.ToString(array.GetValue(i), CultureInfo.InvariantCulture) + ",";
         }

@@ -74,10 +74,10 @@ public class WriteTableToJson
     private static string ParseArray(Array array)
     {
         string str = string.Empty;
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; array != null && i < array.Length; i++)
         {
             object tem = array.GetValue(i);
-            if(tem.GetType().IsClass && !(tem is string))
+            if(tem != null && tem.GetType().IsClass && !(tem is string))
             {
                 str += ParseClass(tem);
             }

@@ -47,6 +47,11 @@ public class TableAndMessageTests
         Assert.Contains("\"tags\":\"x|y\"", json);
         var back = (Row)ReadTableFromJson.ReadLine(typeof(Row), json);
         Assert.Equal(JsonUtility.ToJson(row), JsonUtility.ToJson(back));
+        // a null array writes an empty cell, a null element an empty value
+        row.ids = null;
+        row.tags = new[] { "x", null };
+        Assert.Equal("7\tbox\t1\t[1,2.5,3]\t\tx,,\t1\tgold\t2\t", WriteTable.ParseClass(row));
+        Assert.Contains("\"ids\":\"\",\"tags\":\"x|\"", WriteTableToJson.ParseClass(row));
 
         // activities as the login fills them
         GlobalMsgData.plug_data = JsonUtility.FromJson<jsondata_plug_data>(
