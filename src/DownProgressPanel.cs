@@ -23,6 +23,7 @@ public class DownProgressPanel : SingletonUI<DownProgressPanel>
         ready_down_bundles.Clear();
         downover_bundles.Clear();
         downing_bundles.Clear();
+        mCurrentDownThreadCount = 0;
 
         ready_down_bundles.AddRange(bundles);//要下载的bundle
 

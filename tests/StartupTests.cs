@@ -84,6 +84,16 @@ public class StartupBranchTests
         StandInServer.Start(((System.Net.WebProxy)System.Net.WebRequest.DefaultWebProxy).Address.Port, Harness.Src);
         Assert.True(Harness.Until(() => over));
         Assert.Equal(bundles.Count, saved);
+
+        // closed while downloading, the panel downloads a new list in full
+        SingletonUI<DownProgressPanel>.Instance.Open("下载插件资源({0}KB/{1}KB)", bundles, www => { }, () => { });
+        EngineHost.Frame(1f / 30);
+        SingletonUI<DownProgressPanel>.Instance.Close();
+        saved = 0;
+        over = false;
+        SingletonUI<DownProgressPanel>.Instance.Open("下载插件资源({0}KB/{1}KB)", bundles, www => saved++, () => over = true);
+        Assert.True(Harness.Until(() => over));
+        Assert.Equal(bundles.Count, saved);
     }
 
     [Fact]

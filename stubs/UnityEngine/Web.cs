@@ -50,6 +50,7 @@ namespace UnityEngine
         readonly Task task;
         byte[] body;
         string failure;
+        bool disposed;
 
         public WWW(string url) : this(url, (WWWForm)null) { }
 
@@ -72,12 +73,13 @@ namespace UnityEngine
         }
 
         public string url { get; }
-        public bool isDone { get { return task.IsCompleted; } }
+        public bool isDone { get { return disposed || task.IsCompleted; } }
         public float progress { get { return isDone ? 1 : 0; } }
-        public string error { get { return isDone ? failure : null; } }
+        // Disposing abandons the download: it counts as done, and its error can no longer be read.
+        public string error { get { if (disposed) throw new ObjectDisposedException(nameof(WWW)); return isDone ? failure : null; } }
         public byte[] bytes { get { return isDone && body != null ? body : new byte[0]; } }
         public string text { get { return new System.Text.UTF8Encoding(false).GetString(bytes); } }
-        public void Dispose() { }
+        public void Dispose() { disposed = true; }
     }
 
     public static class JsonUtility
