@@ -58,7 +58,7 @@ public class DownProgressPanel : SingletonUI<DownProgressPanel>
 
         for (int i = ready_down_bundles.Count - 1; i >= 0; i--)
         {
-            if (mCurrentDownThreadCount > GameConfig.gPlug_Conf.downthread_count)
+            if (mCurrentDownThreadCount >= GameConfig.gPlug_Conf.downthread_count)
             {
                 return;
             }
@@ -77,7 +77,7 @@ public class DownProgressPanel : SingletonUI<DownProgressPanel>
 
         foreach (WWW loop_bundle in downing_bundles.Keys)
         {
-            now_download_size += Convert.ToInt32(downing_bundles[loop_bundle].bundle_size);
+            now_download_size += (int)(loop_bundle.progress * Convert.ToInt32(downing_bundles[loop_bundle].bundle_size));
         }
         {
             float show_progress = 0.0f;
