@@ -192,6 +192,7 @@ public class PriroRexArLogic : InstanceBehaviour<PriroRexArLogic>
     private void PriroRexRequestError(HttpRespondData endata)
     {
         SingletonUI<LoadingPanel>.Instance.Close();
+        isSendLocation = true;
     }
 
     private void SendEasyARKey()

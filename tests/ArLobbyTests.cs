@@ -147,6 +147,11 @@ public class ArLobbyTests
         Assert.Equal(1, Checks("0"));
         Assert.True(Until(() => Checks("0") == 2, 3));
         Assert.False(HintShown());
+        // a check that fails is sent again 3 s later
+        Application.internetReachability = NetworkReachability.NotReachable;
+        EngineHost.RunFor(3.5f);
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Assert.True(Until(() => Checks("0") == 3, 4));
 
         StandInServer.Data.area.minLongitude = 104;
         Assert.True(Until(HintShown, 6));
