@@ -109,7 +109,7 @@ public class BookLogic : InstanceBehaviour<BookLogic>
     {
         for(int i = 0; i < mHuoDongs.Count; i++)
         {
-            mHuoDongs[i].SetActive(show);
+            mHuoDongs[i].SetActive(show && (i >= listTime.Count || listTime[i] > 0));
         }
     }
 

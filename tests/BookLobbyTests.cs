@@ -57,6 +57,11 @@ public class BookLobbyTests
         // 1002 has 5 s left, 1001 an hour
         Assert.True(Paced(() => !Icon(1).activeSelf, 6));
         Assert.True(Icon(0).activeSelf);
+        // back to idle, the expired icon stays hidden
+        book.Play("select");
+        book.Play("idle");
+        Assert.True(Icon(0).activeSelf);
+        Assert.False(Icon(1).activeSelf);
         Assert.Empty(EngineHost.Exceptions);
     }
 
