@@ -53,10 +53,10 @@ namespace EasyAR
         /// </summary>
         public static T LoadTarget<T>(string modifyname, string targetname = "target", ResourceSource source = ResourceSource.game) where T : ImageTargetBaseBehaviour
         {
-            T targetBehaviour = SingletonBehaviour<ResourceManager>.Instance.GetResource<T>(ResourceSource.game, "prefab/model/", targetname, false);
+            T targetBehaviour = SingletonBehaviour<ResourceManager>.Instance.GetResource<T>(source, "prefab/model/", targetname, false);
             ImageTrackerBehaviour imageTracker = GameObject.FindObjectOfType<ImageTrackerBehaviour>();
             targetBehaviour.Bind(imageTracker);
-            targetBehaviour.SetupWithImage(GetARDataPath(modifyname, ResourceSource.game), StorageType.Absolute, modifyname, new Vector2(8,8));
+            targetBehaviour.SetupWithImage(GetARDataPath(modifyname, source), StorageType.Absolute, modifyname, new Vector2(8,8));
             return targetBehaviour;
         }
 
