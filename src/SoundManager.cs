@@ -101,9 +101,7 @@ public class SoundManager : SingletonBehaviour<SoundManager>
         }
         else
         {
-            // delay is scaled by the clip's sample count. For example, 0.5 on an 88200-sample clip
-            // passes 44100.
-            _player.Play((ulong)(_source.samples * delay));
+            _player.PlayDelayed(delay);
         }
     }
     #endregion
