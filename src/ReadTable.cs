@@ -12,7 +12,7 @@ public class ReadTable
 {
     public static T Read<T>(string data, int startline = 0)
     {
-        string[] temp = data.Split('\n');
+        string[] temp = data.Replace("\r\n", "\n").Split('\n');
         temp = RemoveContent(temp, startline);
         Type type = typeof(T);
         if(type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<object,object>).GetGenericTypeDefinition())
@@ -36,7 +36,7 @@ public class ReadTable
     }
     public static T[] ReadArray<T>(string data, int startline = 0)
     {
-        string[] temp = data.Split('\n');
+        string[] temp = data.Replace("\r\n", "\n").Split('\n');
         temp = RemoveContent(temp, startline);
         return ReadToArray<T>(temp);
     }
