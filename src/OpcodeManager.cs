@@ -103,7 +103,7 @@ public class OpcodeManager : SingletonBehaviour<OpcodeManager>
     }
 
     void SendOperate_Fail(WWW www) {
-        OnFocusRecord(false);
+        PlayerPrefs.SetString("OperateCode", JsonUtility.ToJson(opcode_data));
         GlobalManager.Instance.OnPlugRelease();
     }
 }
