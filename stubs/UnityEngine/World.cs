@@ -197,8 +197,7 @@ namespace UnityEngine
         float startedAt;
 
         public bool isPlaying { get { return playing && clip != null && (loop || Time.time - startedAt < clip.length); } }
-        public void Play() { Play(0); }
-        public void Play(ulong delay) { playing = true; startedAt = Time.time + (clip != null && clip.frequency > 0 ? (float)delay / clip.frequency : 0); }
+        public void Play() { PlayDelayed(0); }
         public void PlayDelayed(float delay) { playing = true; startedAt = Time.time + delay; }
         public void Stop() { playing = false; }
     }
