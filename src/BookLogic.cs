@@ -198,7 +198,7 @@ public class BookLogic : InstanceBehaviour<BookLogic>
         {
             int index = mHuoDongs.IndexOf(click_obj);
             ConstLobbyData.gSelectActivityIndex = index;
-            SingletonBehaviour<OpcodeManager>.Instance.RecordOperate(20000 + ConstLobbyData.gSelectActivityIndex * 100 + 1);
+            SingletonBehaviour<OpcodeManager>.Instance.RecordOperate((int)OperateCode.Plug_SceneFlag + ConstLobbyData.gSelectActivityIndex * 100 + 1);
             ConstLobbyData.gSelectActivity = GlobalMsgData.plug_data.result.Activity[index];
             Debug.Log("select_activity_index" + index);
             Camera.main.transform.DOLookAt(click_obj.transform.position, aniTime, AxisConstraint.None, null);
@@ -243,7 +243,7 @@ public class BookLogic : InstanceBehaviour<BookLogic>
     public static void Msg_EnterGame()
     {
         SingletonUI<LoadingPanel>.Instance.Open(string.Empty, 1f);
-        SingletonBehaviour<OpcodeManager>.Instance.RecordOperate(20000 + ConstLobbyData.gSelectActivityIndex * 100 + 6);
+        SingletonBehaviour<OpcodeManager>.Instance.RecordOperate((int)OperateCode.Plug_SceneFlag + ConstLobbyData.gSelectActivityIndex * 100 + 6);
         SingletonBehaviour<MessageManager>.Instance.HttpSend(MsgUrl.MSG_EnterGame, EnterGameOK, EnterGameError, EncryType.DES, GlobalData.gNativeInfo.phoneNum, GlobalData.gNativeInfo.orgID, 0);
     }
 

@@ -207,7 +207,7 @@ public class MessageManager : SingletonBehaviour<MessageManager>
             throw new System.Exception(e.Message, e.InnerException);
         }
 
-        if ( (int)webResponse.StatusCode != 200)
+        if (webResponse.StatusCode != HttpStatusCode.OK)
         {
             OnError(webrequest, webResponse.StatusCode.ToString());
             webResponse.Close();

@@ -74,9 +74,8 @@ public class TextIncubater : MonoBehaviour
 
     string randomText()
     {
-        // The upper bound is exclusive, so 0..17 covers all 18 prefixes. Adding prefixes means
-        // raising this bound.
-        int rindex = UnityEngine.Random.Range(0, 18);
+        // The upper bound is exclusive, so every prefix can be picked.
+        int rindex = UnityEngine.Random.Range(0, phoneNums.Length);
         string phoneNum = phoneNums[rindex].ToString();
         // Result looks like "138****0427": a prefix, four stars, then four random digits.
         phoneNum += "****";

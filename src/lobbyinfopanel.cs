@@ -35,7 +35,7 @@ public class lobbyinfopanel : InstanceUI<lobbyinfopanel>
     // 获取人物金币数
     private void Message_Gold()
     {
-        SingletonBehaviour<MessageManager>.Instance.HttpSend(MsgUrl.MSG_CurrencyQuery, MessageOK, MessageError, EncryType.DES, GlobalData.gNativeInfo.phoneNum,3);
+        SingletonBehaviour<MessageManager>.Instance.HttpSend(MsgUrl.MSG_CurrencyQuery, MessageOK, MessageError, EncryType.DES, GlobalData.gNativeInfo.phoneNum,(int)GameEnum.GoodType.JinBi);
     }
 
     private void MessageOK(HttpRespondData respond)

@@ -13,7 +13,7 @@ namespace NodeCanvas.Tasks.Actions
 			Debug.Log("进入游戏：" + GlobalData.gPlug_Runtime_Conf.select_game_id);
 
 			//记录操作
-			SingletonBehaviour<OpcodeManager>.Instance.RecordOperate(20000 + ConstLobbyData.gSelectActivityIndex * 100 + (int)EOperateOpcode.StartGame);
+			SingletonBehaviour<OpcodeManager>.Instance.RecordOperate((int)OperateCode.Plug_SceneFlag + ConstLobbyData.gSelectActivityIndex * 100 + (int)EOperateOpcode.StartGame);
 
 			SingletonBehaviour<PlugStateManager>.Instance.OnEnterGame();
 

@@ -13,7 +13,7 @@ namespace NodeCanvas.Tasks.Actions
 		{
 
 			//记录操作
-			SingletonBehaviour<OpcodeManager>.Instance.RecordOperate(20000 + ConstLobbyData.gSelectActivityIndex * 100 + (int)EOperateOpcode.GoExit);
+			SingletonBehaviour<OpcodeManager>.Instance.RecordOperate((int)OperateCode.Plug_SceneFlag + ConstLobbyData.gSelectActivityIndex * 100 + (int)EOperateOpcode.GoExit);
 
 			SingletonBehaviour<PlugStateManager>.Instance.OnExitGame();
 
