@@ -87,7 +87,7 @@ public class DownProgressPanel : SingletonUI<DownProgressPanel>
             }
             else
             {
-                show_progress = (float)now_download_size / (float)mTotalSize;
+                show_progress = (float)now_download_size / mTotalSize;
             }
 
             mText.text = string.Format(mDownContent, now_download_size, mTotalSize);

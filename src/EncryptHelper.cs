@@ -42,8 +42,7 @@ public class EncryptHelper
     {
         RSACryptoServiceProvider r1 = new RSACryptoServiceProvider();
         r1.FromXmlString(publicKey);
-        byte[] ret = null;
-        ret = r1.Encrypt(data, false);
+        byte[] ret = r1.Encrypt(data, false);
         return ret;
     }
 

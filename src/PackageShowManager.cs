@@ -30,7 +30,7 @@ public class PackageShowManager : SingletonBehaviour<PackageShowManager> {
         GUIStyle mLayout = new GUIStyle(GUI.skin.box);
         mLayout.alignment = TextAnchor.MiddleCenter;
         mLayout.fontSize = 22;
-        GUI.Box(new Rect(-2, (float)(Screen.height - 60), (float)(Screen.width + 4), 60), label, mLayout);
+        GUI.Box(new Rect(-2, Screen.height - 60, Screen.width + 4, 60), label, mLayout);
 
     }
 }

@@ -50,12 +50,11 @@ public class PriroRexArLogic : InstanceBehaviour<PriroRexArLogic>
 
     private string GetAssetName()
     {
-        string str = string.Empty;
         foreach (string key in mAsset.Keys)
         {
             return key;
         }
-        return str;
+        return string.Empty;
     }
 
     private void InitMap()
@@ -273,8 +272,7 @@ public class PriroRexArLogic : InstanceBehaviour<PriroRexArLogic>
             if (goTreasureBox!=null)
             {
                 Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-                RaycastHit display_hit;
-                display_hit = new RaycastHit();
+                RaycastHit display_hit = new RaycastHit();
                 if (Physics.Raycast(ray, out display_hit))
                 {
                     if (display_hit.collider.name.Equals(goTreasureBox.name))

@@ -134,8 +134,8 @@ public class TextIncubater : MonoBehaviour
 
     public void CreateItem(string text)
     {
-        TextItem obj = Instantiate(item, ScrollArea) as TextItem;
-        obj.GetComponent<TextItem>().enabled = true;
+        TextItem obj = Instantiate(item, ScrollArea);
+        obj.enabled = true;
         obj.text = text;
         TextCount++;
         gameObject.GetComponent<Image>().enabled = true;

@@ -48,8 +48,7 @@ public class TextItem : MonoBehaviour {
         // A speed of 0 leaves the item in place, and it is never destroyed.
         if(speed != 0)
         {
-            float offSetX = 0;
-            offSetX = transform.localPosition.x - speed * Time.deltaTime;
+            float offSetX = transform.localPosition.x - speed * Time.deltaTime;
             SelfTran.localPosition = new Vector3(offSetX, TextYPos, 1);
 
             // Removed once fully past the left edge: a width of 300 means x below -300.
