@@ -23,7 +23,7 @@ public class BookLogic : InstanceBehaviour<BookLogic>
     public static List<long> listTime = new List<long>();
     void Start()
     {
-        InstanceBehaviour<GetPrizeLogic>.instance.InitConfig();
+        InstanceBehaviour<GetPrizeLogic>.Instance.InitConfig();
         // 活动相关
         baseCameraRotate = Camera.main.transform.localRotation.eulerAngles;
         Debug.Log("baseCameraRotate" + baseCameraRotate);

@@ -11,8 +11,6 @@ public enum ResourceSource
 public enum ResourceLocation
 {
     Net_Bundle,
-    // The CDN, as the tasks name it.
-    Net = Net_Bundle,
     Editor_Resource,
     Local_Bundle_Cache,
     Local_Bundle_StreamingAssets,

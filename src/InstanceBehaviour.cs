@@ -1,20 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// Base of the scene logic: the latest instance (Instance, or instance), DoInit on Awake, DoUpdate every frame.
+/// Base of the scene logic: the latest instance, DoInit on Awake, DoUpdate every frame.
 /// </summary>
 public class InstanceBehaviour<T> : MonoBehaviour where T : MonoBehaviour
 {
-    public static T instance;
-
-    public static T Instance
-    {
-        get { return instance; }
-    }
+    public static T Instance { get; private set; }
 
     protected virtual void Awake()
     {
-        instance = this as T;
+        Instance = this as T;
         DoInit();
     }
 

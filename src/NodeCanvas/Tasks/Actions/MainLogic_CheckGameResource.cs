@@ -36,7 +36,7 @@ namespace NodeCanvas.Tasks.Actions
                 GlobalData.gPlug_Runtime_Conf.select_game_id,
                 GlobalData.gPlug_Runtime_Conf.select_game_mould_id,
                 "config.txt"
-                , ResourceLocation.Net);
+                , ResourceLocation.Net_Bundle);
             SingletonBehaviour<MessageManager>.Instance.SendMsg(path, NetResourceConfig_OK, NetResourceConfig_Fail);
         }
 

@@ -27,7 +27,7 @@ namespace NodeCanvas.Tasks.Actions
 		private void NetGetResourceConfig()
 		{
 			string path = ResourcesHelper.GetResourcePath(ResourceSource.lobby, GlobalData.gPlug_Runtime_Conf.select_lobby_id,
-				GlobalData.gPlug_Runtime_Conf.select_lobby_mould_id, "config.txt", ResourceLocation.Net);
+				GlobalData.gPlug_Runtime_Conf.select_lobby_mould_id, "config.txt", ResourceLocation.Net_Bundle);
 
 			SingletonBehaviour<MessageManager>.Instance.SendMsg(path, NetResourceConfig_OK, NetResourceConfig_Fail);
 

@@ -26,7 +26,7 @@ namespace NodeCanvas.Tasks.Actions {
 		private void NetGetResourceConfig()
 		{
 			string path = ResourcesHelper.GetResourcePath(ResourceSource.plug, string.Empty,
-				string.Empty, "config.txt", ResourceLocation.Net);
+				string.Empty, "config.txt", ResourceLocation.Net_Bundle);
 
 			SingletonBehaviour<MessageManager>.Instance.SendMsg(path, NetResourceConfig_OK, NetResourceConfig_Fail);
 

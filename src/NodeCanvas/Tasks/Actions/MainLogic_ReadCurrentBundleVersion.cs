@@ -34,7 +34,7 @@ namespace NodeCanvas.Tasks.Actions
 		/// </summary>
 		private void Net_Get_BundleVersion()
 		{
-			SingletonBehaviour<MessageManager>.Instance.SendMsg(ResourcesHelper.GetBundleVersionPsth(ResourceLocation.Net), NetBundleVersion_OK, NetBundleVersion_Error);
+			SingletonBehaviour<MessageManager>.Instance.SendMsg(ResourcesHelper.GetBundleVersionPsth(ResourceLocation.Net_Bundle), NetBundleVersion_OK, NetBundleVersion_Error);
 
 		}
 		private void NetBundleVersion_OK(WWW www)
