@@ -19,7 +19,7 @@ public class AimAndLockPanel : InstanceUI<AimAndLockPanel>
         // until playIdle.
         if (info.IsName("locking") && info.normalizedTime >= 1)
         {
-            openSucess();
+            openSuccess();
         }
     }
 
@@ -46,7 +46,7 @@ public class AimAndLockPanel : InstanceUI<AimAndLockPanel>
     }
 
     
-    private void openSucess()
+    private void openSuccess()
     {
         isOpenSuccess = true;
     }

@@ -8,12 +8,12 @@ public class Barcode : MonoBehaviour {
     public Texture2D encoded1;
     public Image scanImgae;
 
-    public void UpdateQrCode (string QRSting)
+    public void UpdateQrCode (string QRString)
     {
         // The writer output fills all 256x256 pixels. An empty string leaves the texture
         // unencoded.
         encoded = new Texture2D(256, 256);
-        string text = QRSting;
+        string text = QRString;
 
         if (text != string.Empty)
         {

@@ -94,9 +94,9 @@ public class BookLogic : InstanceBehaviour<BookLogic>
         }
         for(int i = 0; i < GlobalMsgData.plug_data.result.Activity.Count; i++)
         {
-            Data_Activity activity_date = ConstLobbyData.gActivityConfig[GlobalMsgData.plug_data.result.Activity[i].activityId];
-            GameObject huodong_pre = SingletonBehaviour<ResourceManager>.Instance.GetResource<GameObject>(ResourceSource.lobby,"prefab/",activity_date.icon_name,false);
-            huodong_pre.transform.SetParent(InstanceBehaviour<HuoDongPositions>.Instance.mPositions[activity_date.position_id]);
+            Data_Activity activity_data = ConstLobbyData.gActivityConfig[GlobalMsgData.plug_data.result.Activity[i].activityId];
+            GameObject huodong_pre = SingletonBehaviour<ResourceManager>.Instance.GetResource<GameObject>(ResourceSource.lobby,"prefab/",activity_data.icon_name,false);
+            huodong_pre.transform.SetParent(InstanceBehaviour<HuoDongPositions>.Instance.mPositions[activity_data.position_id]);
             huodong_pre.transform.localPosition = Vector3.zero;
             huodong_pre.transform.localRotation = Quaternion.identity;
             huodong_pre.transform.localScale = Vector3.one;

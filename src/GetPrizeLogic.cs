@@ -24,7 +24,7 @@ public class GetPrizeLogic : InstanceBehaviour<GetPrizeLogic>
     /// </summary>
     /// <param name="prizeId"></param>
     /// <param name="prizeValue"></param>
-    public void OpenAward(ResourceSource sourceTpye, int prizeId, string prizeValue, System.Action prizeComplete)
+    public void OpenAward(ResourceSource sourceType, int prizeId, string prizeValue, System.Action prizeComplete)
     {
         // An id the table does not hold gives null, so the checks below open nothing.
         Data_Award dataAward;
@@ -41,12 +41,12 @@ public class GetPrizeLogic : InstanceBehaviour<GetPrizeLogic>
             {
                 
                 // award_desc is a format string: "{0} MB" with prizeValue "500" shows "500 MB".
-                OpenPrizePanel(sourceTpye, dataAward.award_res, string.Format(dataAward.award_desc, prizeValue), prizeComplete);
+                OpenPrizePanel(sourceType, dataAward.award_res, string.Format(dataAward.award_desc, prizeValue), prizeComplete);
             }
             else if (dataAward.award_type == "1")
             {
                
-                OpenPrizePanel(sourceTpye, dataAward.award_res, string.Empty, prizeComplete);
+                OpenPrizePanel(sourceType, dataAward.award_res, string.Empty, prizeComplete);
             }
            
             

@@ -20,7 +20,7 @@ public class LoadProgressPanel : SingletonUI<LoadProgressPanel>
 	
 	private ResourceSource mResourceSource;
 	private int mCurrentLoadCount;
-	private int mTotleLoadCount;
+	private int mTotalLoadCount;
 	private float mCurrentPercent;
 	private bool mLoadOver;
 	
@@ -31,10 +31,10 @@ public class LoadProgressPanel : SingletonUI<LoadProgressPanel>
 	private string mContent = string.Empty;
 	private float mLerpFactor = 7;
 
-	public void Open(string content, ResourceSource soure, List<Data_Bundle> bundles, System.Action load_allbundle_over = null)
+	public void Open(string content, ResourceSource source, List<Data_Bundle> bundles, System.Action load_allbundle_over = null)
 	{
 		mContent = content;
-		mResourceSource = soure;
+		mResourceSource = source;
 		mReady_load_bundles = bundles;
 		mLoadAllBundleOver = load_allbundle_over;
 		mLoadOver = false;
@@ -48,7 +48,7 @@ public class LoadProgressPanel : SingletonUI<LoadProgressPanel>
 	private void BeginLoad()
 	{
 		mCurrentLoadCount = 0;
-		mTotleLoadCount = 0;
+		mTotalLoadCount = 0;
 		mCurrentPercent = 0;
 		mLoad_Bundle_Requests.Clear ();
 
@@ -75,7 +75,7 @@ public class LoadProgressPanel : SingletonUI<LoadProgressPanel>
 		}
 		// The total only grows as callbacks arrive, so the ratio can reach 1 before every bundle
 		// has been requested.
-		mTotleLoadCount ++;
+		mTotalLoadCount ++;
 	}
 
 	protected override void DoUpdate (float delta)
@@ -112,10 +112,10 @@ public class LoadProgressPanel : SingletonUI<LoadProgressPanel>
 		float temp_percent = 0;
 		// With nothing counted yet the target is 100%, so an empty or null bundle list finishes at
 		// once.
-		if (mTotleLoadCount == 0) {
+		if (mTotalLoadCount == 0) {
 			temp_percent = 1;
 		} else {
-			temp_percent = (float)mCurrentLoadCount / mTotleLoadCount;
+			temp_percent = (float)mCurrentLoadCount / mTotalLoadCount;
 		}
 		
 		// This is an exponential ease toward the target. At 60 fps, delta*7 is about 0.117, so

@@ -43,7 +43,7 @@ public class OpcodeManager : SingletonBehaviour<OpcodeManager>
 
         if (focus)
         {
-            OnAwakeUpDoRecode();
+            OnAwakeUpDoRecord();
         }
         else {
             OnPauseDoRecord();
@@ -75,7 +75,7 @@ public class OpcodeManager : SingletonBehaviour<OpcodeManager>
         }
     }
 
-    void OnAwakeUpDoRecode() {
+    void OnAwakeUpDoRecord() {
         if (PlugStateManager.Instance.IsInGame()) {
             opcode_data.opcode_infos.RemoveAt(opcode_data.opcode_infos.Count - 1);
         }

@@ -85,13 +85,13 @@ public class PointToTargetInUI : MonoBehaviour
         // A depth offset larger than the distance marks a target behind the camera.
         if (Mathf.Abs(newpos.z) > dis)
         {
-            angleZ = rejustAngleInBack(angleZ);
+            angleZ = readjustAngleInBack(angleZ);
         }
 
         return angleZ;
     }
 
-    float rejustAngleInBack(float angleIn)
+    float readjustAngleInBack(float angleIn)
     {
         float angleOut;
         // Pulls the angle toward horizontal: 45 becomes 22.5, and 135 becomes 157.5.

@@ -388,7 +388,7 @@ public class PriroRexArLogic : InstanceBehaviour<PriroRexArLogic>
     private void SendGetAward()
     {
         SingletonUI<LoadingPanel>.Instance.Open(string.Empty, 0.5f);
-        SingletonBehaviour<MessageManager>.Instance.HttpSend("/ZHBSManage/util/hubeiyidong?customerId",Msg_GetAwardOK, Msg_GetAwardFaild, EncryType.DES, GlobalMsgData.plug_data.result.customerId);
+        SingletonBehaviour<MessageManager>.Instance.HttpSend("/ZHBSManage/util/hubeiyidong?customerId",Msg_GetAwardOK, Msg_GetAwardFailed, EncryType.DES, GlobalMsgData.plug_data.result.customerId);
     }
 
     private void Msg_GetAwardOK(HttpRespondData endata)
@@ -410,7 +410,7 @@ public class PriroRexArLogic : InstanceBehaviour<PriroRexArLogic>
         }
     }
 
-    private void Msg_GetAwardFaild(HttpRespondData data)
+    private void Msg_GetAwardFailed(HttpRespondData data)
     {
         SingletonUI<LoadingPanel>.Instance.Close();
         goTreasureBox.GetComponent<BoxCollider>().enabled = true;

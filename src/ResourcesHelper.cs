@@ -6,7 +6,7 @@ using System.Security.Cryptography;
 
 public class ResourcesHelper
 {
-    public static string GetBundleVersionPsth(ResourceLocation fromwhere)
+    public static string GetBundleVersionPath(ResourceLocation fromwhere)
     {
         return GetResourcePath_Base(fromwhere) + GameConfig.gPlug_Conf.plug_version + "/Version.txt";
     }
@@ -109,10 +109,10 @@ public class ResourcesHelper
 
     public static string GetResource_Version_Path()
     {
-        string async_version = GameConfig.gPlug_Conf.plug_version + "/";
-        async_version += GameConfig.gPlug_Conf.bundle_version + "/";
-        async_version += GameHelper.GetPlatformString() + "/";
-        return async_version;
+        string version_path = GameConfig.gPlug_Conf.plug_version + "/";
+        version_path += GameConfig.gPlug_Conf.bundle_version + "/";
+        version_path += GameHelper.GetPlatformString() + "/";
+        return version_path;
     }
 
     public static string GetSaveBundlePath(string path)

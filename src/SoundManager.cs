@@ -12,7 +12,7 @@ public class SoundManager : SingletonBehaviour<SoundManager>
     public List<AudioSource> mMusics = new List<AudioSource>();
     public List<AudioSource> mSounds = new List<AudioSource>();
 
-    bool mMusicDurning = false;
+    bool mMusicFading = false;
 
     float mMusicVolume = 0f;
 
@@ -33,7 +33,7 @@ public class SoundManager : SingletonBehaviour<SoundManager>
     #region Play
 
     //播放背景音乐
-    public void PlayMusic(ResourceSource source, string name, bool loop = true, float volume = 1f, bool durn = true, bool package_resource = false)
+    public void PlayMusic(ResourceSource source, string name, bool loop = true, float volume = 1f, bool fade = true, bool package_resource = false)
     {
         AudioClip _clip = SingletonBehaviour<ResourceManager>.Instance.GetResource<AudioClip>(source, SourceType.Sound, name, package_resource);
 
@@ -45,7 +45,7 @@ public class SoundManager : SingletonBehaviour<SoundManager>
 
         // Without a fade, both music sources stop and the new clip starts at once on slot 0 at the
         // given volume.
-        if (!durn)
+        if (!fade)
         {
             mMusics[0].Stop();
             mMusics[1].Stop();
@@ -53,7 +53,7 @@ public class SoundManager : SingletonBehaviour<SoundManager>
             mMusics[0].loop = loop;
             mMusics[0].volume = volume;
             mMusics[0].Play();
-            mMusicDurning = false;
+            mMusicFading = false;
         }
         else
         {
@@ -67,7 +67,7 @@ public class SoundManager : SingletonBehaviour<SoundManager>
             mMusics[0].loop = loop;               
             mMusics[0].volume = 0f;
             mMusics[0].Play();
-            mMusicDurning = true;
+            mMusicFading = true;
             mMusicVolume = volume;
         }
     }
@@ -139,7 +139,7 @@ public class SoundManager : SingletonBehaviour<SoundManager>
 
     protected override void DoUpdate(float delta)
     {
-        if (!mMusicDurning)
+        if (!mMusicFading)
         {
             return;
         }
@@ -154,7 +154,7 @@ public class SoundManager : SingletonBehaviour<SoundManager>
         if (mMusics[0].volume >= mMusicVolume && mMusics[1].volume <= 0)
         {
             mMusics[1].Stop();
-            mMusicDurning = false;
+            mMusicFading = false;
         }
     }
 }

@@ -90,7 +90,7 @@ public class TextIncubater : MonoBehaviour
         string text = string.Empty;
 
         Dictionary<string, Data_DMTexts> tempDict = new Dictionary<string, Data_DMTexts>();
-        int totoalweight = 0;
+        int totalweight = 0;
         foreach (var item in dmConfig)
         {
             var time = System.DateTime.Now;
@@ -103,13 +103,13 @@ public class TextIncubater : MonoBehaviour
             if ( currentT >= activeTStart && currentT <= activeTEnd )
             {
                 tempDict.Add(item.Key, item.Value);
-                totoalweight += item.Value.weight;
+                totalweight += item.Value.weight;
             }
         }
 
         // Weights 3 and 7 give randomNum 0..9: 0–2 picks the first and 3–9 the second. A total of
         // 0 picks nothing, and the text stays empty.
-        int randomNum = UnityEngine.Random.Range(0, totoalweight);
+        int randomNum = UnityEngine.Random.Range(0, totalweight);
         foreach (var item in tempDict)
         {
             if(randomNum < item.Value.weight)
@@ -145,7 +145,7 @@ public class TextIncubater : MonoBehaviour
         });
     }
 
-    void CallbackOnItemDestory()
+    void CallbackOnItemDestroy()
     {
         TextCount--;
     }

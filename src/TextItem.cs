@@ -9,7 +9,7 @@ using System;
 public class TextItem : MonoBehaviour {
 
     public string text = string.Empty;
-    private Action OnDestoryCallback;
+    private Action OnDestroyCallback;
     public float speed;
     public Text currentText;
 
@@ -40,7 +40,7 @@ public class TextItem : MonoBehaviour {
 
     public void SetDestroyCallback(Action callback)
     {
-        OnDestoryCallback = callback;
+        OnDestroyCallback = callback;
     }
 	
 	// Update is called once per frame
@@ -55,7 +55,7 @@ public class TextItem : MonoBehaviour {
             if (transform.localPosition.x < -SelfTran.rect.width)
             {
                 // SetDestroyCallback must have been called before this point, or this call throws.
-                OnDestoryCallback();
+                OnDestroyCallback();
                 GameObject.Destroy(gameObject);
             }
         }

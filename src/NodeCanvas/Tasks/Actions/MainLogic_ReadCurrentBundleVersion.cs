@@ -18,7 +18,7 @@ namespace NodeCanvas.Tasks.Actions
 			}
 			else if (ResourceManager.gResourceLocation == ResourceLocation.Local_Bundle_StreamingAssets)
 			{
-				string path = ResourcesHelper.GetBundleVersionPsth(ResourceLocation.Local_Bundle_StreamingAssets);
+				string path = ResourcesHelper.GetBundleVersionPath(ResourceLocation.Local_Bundle_StreamingAssets);
 				string data = FileTable.ReadFile(path);
 				GameConfig.gPlug_Conf.bundle_version = ReadTable.Read<int>(data);
 				//释放进入插件的过场
@@ -34,7 +34,7 @@ namespace NodeCanvas.Tasks.Actions
 		/// </summary>
 		private void Net_Get_BundleVersion()
 		{
-			SingletonBehaviour<MessageManager>.Instance.SendMsg(ResourcesHelper.GetBundleVersionPsth(ResourceLocation.Net_Bundle), NetBundleVersion_OK, NetBundleVersion_Error);
+			SingletonBehaviour<MessageManager>.Instance.SendMsg(ResourcesHelper.GetBundleVersionPath(ResourceLocation.Net_Bundle), NetBundleVersion_OK, NetBundleVersion_Error);
 
 		}
 		private void NetBundleVersion_OK(WWW www)
