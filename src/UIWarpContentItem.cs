@@ -36,13 +36,13 @@ public class UIWarpContentItem : MonoBehaviour
         {
             this.index = value;
             Debug.Log("gameObject.name " + index);
-            base.transform.localPosition = this.warpContent.getLocalPositionByIndex(this.index);
-            base.transform.localScale = Vector3.one;
+            transform.localPosition = this.warpContent.getLocalPositionByIndex(this.index);
+            transform.localScale = Vector3.one;
             // Zero-pads to two digits: 7 gives "07", 12 gives "12".
-            base.gameObject.name                = index >= 10 ? string.Empty + index : "0" + index;
+            gameObject.name = index >= 10 ? string.Empty + index : "0" + index;
             if (this.warpContent.onInitializeItem != null && this.index >= 0)
             {
-                this.warpContent.onInitializeItem(base.gameObject, this.index);
+                this.warpContent.onInitializeItem(gameObject, this.index);
             }
         }
     }
