@@ -34,7 +34,7 @@ namespace EasyAR
             CreateTarget<T>(out targetBehaviour, targetname);
             targetBehaviour.Bind(imageTracker);
             Debug.LogError("Path:" + GetARDataPath(modifyname, source));
-            targetBehaviour.SetupWithImage(GetARDataPath(modifyname, source), StorageType.Absolute, modifyname, default(Vector2));
+            targetBehaviour.SetupWithImage(GetARDataPath(modifyname, source), StorageType.Absolute, modifyname, Vector2.zero);
 
             return targetBehaviour;
         }
